@@ -1,6 +1,5 @@
 using Zalmelix.Shared;
 using TelviRen.CustomRenderer;
-using TelviRen.DependencyServices;
 using TelviRen.Objects;
 using TelviRen.ViewModules;
 using TelviRen.Views;

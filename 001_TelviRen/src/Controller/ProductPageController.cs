@@ -14,7 +14,6 @@ using TelviRen.ViewModules;
 using TelviRen.Views;
 using Zalmelix.Interface;
 using Zalmelix.Shared;
-using Zalmelix.Shared.Rest;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -168,6 +167,7 @@ namespace TelviRen.Controller
             // property names that the bindings use.
             ViewModel.OnPropertyChanged("AccountActionText");
             ViewModel.OnPropertyChanged("CartCount");
+            MenuPageController.Instance?.UpdateMenu();
         }
         /// <summary>
         /// This clears the cached cart but leaves ViewModel.CartCount unchanged. The toast is

@@ -12,9 +12,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using WebView = Xamarin.Forms.WebView;
-using Zalmelix.Shared.Rest;
 using Zalmelix.Shared;
-using Zalmelix.Shared.ExtentionMethods;
 using System.Collections.ObjectModel;
 
 namespace TelviRen.Controller

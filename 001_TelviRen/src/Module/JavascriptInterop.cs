@@ -7,7 +7,6 @@ using Zalmelix.Shared.Images;
 using Zalmelix.Shared.Project;
 using Zalmelix.Services;
 using TelviRen.Util;
-using TelviRen.Views.Components;
 using static TelviRen.Objects.AlbumPage;
 using TelviRen.Objects.Collection;
 using TelviRen.Objects.Custom;
@@ -222,7 +221,7 @@ namespace TelviRen.Module
 
             if (groupId == "root-groups")
             {
-                var result = await AssetHelper.GetAlbums(groupId);
+                var result = await AssetHelper.GetAlbums(groupId, int.MaxValue, 0);
 
                 if (result.Success)
                 {
@@ -238,7 +237,7 @@ namespace TelviRen.Module
             }
             else
             {
-                var result = await AssetHelper.GetAlbum(groupId);
+                var result = await AssetHelper.GetAlbum(groupId, int.MaxValue, 0);
 
                 if (result.Success)
                 {
@@ -273,7 +272,7 @@ namespace TelviRen.Module
                     else
                     {
                         //Upload
-                        var responseForAndroid = await HttpService.UploadImageAsync(AssetHelper, imageDetails, uploadUrl);
+                        var responseForAndroid = await HttpService.UploadImageAsync(AssetHelper, imageDetails, uploadUrl, true);
                         var responseStrForAndroid = await responseForAndroid.Content.ReadAsStringAsync();
 
                         if (!string.IsNullOrEmpty(responseStrForAndroid))
@@ -294,7 +293,7 @@ namespace TelviRen.Module
                     //iOS image
                     await AssetHelper.GetJpedBase64(assetId, -1, true, true, async (data, id, maxSize, highRes) =>
                     {
-                        var response = await HttpService.IOSUploadImageAsync(assetId, data, uploadUrl);
+                        var response = await HttpService.IOSUploadImageAsync(assetId, data, uploadUrl, true);
                         var responseStr = await response.Content.ReadAsStringAsync();
 
                         if (!string.IsNullOrEmpty(responseStr))
@@ -437,8 +436,7 @@ namespace TelviRen.Module
 
         public void JavascriptInteropOnAddedToCart(string cartId)
         {
-            var User = TelviRen.Objects.Authentication.UserInfo;
-            User.CartInfo.TotalQty += 1;
+            TelviRen.Objects.Authentication.UserInfo.CartInfo.TotalQty += 1;
         }
 
         public void JavascriptInteropOnRequestCancelUpload(string assetId)

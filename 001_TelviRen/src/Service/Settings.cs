@@ -5,7 +5,6 @@ using TelviRen.Objects;
 using TelviRen.Objects.Authentication;
 
 using Xamarin.Forms;
-using Zalmelix.Shared.Statics;
 using Newtonsoft.Json;
 using Plugin.Settings;
 using Plugin.Settings.Abstractions;

@@ -46,13 +46,13 @@ namespace TelviRen.ViewModules
         /// <summary>
         /// The chevron icon falls back to ChevronGrayIcon.png when the caller passes none.
         /// </summary>
-        public ProductDetail(string name, string description, string path, string pathToProduct, string nextDarkIconPath = "ChevronGrayIcon.png")
+        public ProductDetail(string title, string description, string imageName, string navUrl, string iconName = "ChevronGrayIcon.png")
         {
-            this.Name = name;
+            this.Name = title;
             this.Description = description;
-            this.ThumbnailPath = path;
-            this.PathToProduct = pathToProduct;
-            this.NextDarkIconPath = nextDarkIconPath;
+            this.ThumbnailPath = imageName;
+            this.PathToProduct = navUrl;
+            this.NextDarkIconPath = iconName;
         }
 
         public string ThumbnailPath { get; set; }

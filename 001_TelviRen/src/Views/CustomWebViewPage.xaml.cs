@@ -1,7 +1,6 @@
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using TelviRen.Base;
 using TelviRen.CustomRenderer;
 using TelviRen.Objects.Authentication;
 using TelviRen.Controller;

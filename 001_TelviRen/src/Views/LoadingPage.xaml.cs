@@ -1,6 +1,7 @@
 using TelviRen.Controller;
 using TelviRen.CustomRenderer;
 using TelviRen.Interface;
+using TelviRen.Objects;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;
@@ -11,7 +12,7 @@ namespace TelviRen.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class LoadingPage : ZalmelixContentPage
     {
-        public static int PageIndex { get { return (int) MenuItemType.Loading; } }
+        public static int PageIndex { get { return (int) MenuItemType.LoadingPage; } }
         private LoadingPageController Controller { get; set; }
 
         public LoadingPage()

@@ -35,20 +35,20 @@ namespace TelviRen.Views
             {
                 switch (id)
                 {
-                    case (int)MenuItemType.Loading:
+                    case (int)MenuItemType.LoadingPage:
                         MenuPages.Add(id, new NavigationPage(App.LoadingPage));
                         break;
-                    case (int)MenuItemType.Home:
+                    case (int)MenuItemType.ProductPage:
                         MenuPages.Add(id, new NavigationPage(new ProductPage()));
                         break;
-                    case (int)MenuItemType.LogIn:
+                    case (int)MenuItemType.WebPage:
                         MenuPages.Add(id, new NavigationPage(new CustomWebViewPage(url))
                         {
                             BarBackgroundColor = ProjectColors.Primary,
                             BarTextColor = ProjectColors.BarTextColor
                         });
                         break;
-                    case (int)MenuItemType.Projects:
+                    case (int)MenuItemType.ProjectsPage:
                         MenuPages.Add(id, new NavigationPage(new ProjectsPage()));
                         break;
                 }
@@ -56,7 +56,7 @@ namespace TelviRen.Views
             else
             {
                 // The old login page is dropped so the web view opens the new url.
-                if (id == (int)MenuItemType.LogIn)
+                if (id == (int)MenuItemType.WebPage)
                 {
                     if (MenuPages.ContainsKey(id))
                     {

@@ -2,8 +2,6 @@ using System.ComponentModel;
 
 using TelviRen.Controller;
 using TelviRen.CustomRenderer;
-using TelviRen.Models;
-using TelviRen.ViewModels.Notifications;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

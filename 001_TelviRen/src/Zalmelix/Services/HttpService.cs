@@ -159,9 +159,7 @@ namespace Zalmelix.Services
                         if (!curCookies.Contains(cookie.Name))
                         {
                             curCookies.Add(cookie.Name);
-                            // The cookie's Domain is used as the header name and "name=value" as
-                            // its value.
-                            message.Headers.Add(cookie.Domain, cookie.Name + "=" + cookie.Value);
+                            message.Headers.Add("Cookie", cookie.Name + "=" + cookie.Value);
                         }
                     }
                 }
@@ -216,7 +214,7 @@ namespace Zalmelix.Services
                     CookieContainer cookies = new CookieContainer();
                     foreach (CustomContainer cookie in UserInfo.CookieJar.Cookies)
                     {
-                        message.Headers.Add(cookie.Domain, cookie.Name + "=" + cookie.Value);
+                        message.Headers.Add("Cookie", cookie.Name + "=" + cookie.Value);
                     }
                 }
                 // A non-Stream argument yields null here. StreamContent then throws, and the catch
