@@ -312,6 +312,7 @@ namespace TelviRen.Services
                 }
             }
 
+            IsOpen = _dbConnection != null;
             return _dbConnection;
         }
 
