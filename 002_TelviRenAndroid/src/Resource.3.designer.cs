@@ -6,7 +6,6 @@ namespace TelviRen.Android {
     /// <summary>
     ///  Resource class
     /// </summary>
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "13.2.1.111")]
     public partial class Resource {
         
         public partial class Styleable {

@@ -1,6 +1,7 @@
 using TelviRen.Interface;
 using Plugin.CurrentActivity;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelviRen.Android.Abstraction.ApplicationControls_Android))]
 namespace TelviRen.Android.Abstraction
 {
 	public class ApplicationControls_Android : IApplicationControls

@@ -8,6 +8,7 @@ using Zalmelix.Shared;
 using TelviRen.Interface;
 using System;
 
+[assembly: Xamarin.Forms.Dependency(typeof(TelviRen.Android.Messaging.NotificationHelper))]
 namespace TelviRen.Android.Messaging
 {
     /// <summary>

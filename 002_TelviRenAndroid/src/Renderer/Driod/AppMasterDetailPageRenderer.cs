@@ -6,6 +6,7 @@ using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(TelviRen.Views.MainPage), typeof(TelviRen.Android.Renderer.Driod.AppMasterDetailPageRenderer))]
 namespace TelviRen.Android.Renderer.Driod
 {
     /// <summary>
@@ -19,6 +20,16 @@ namespace TelviRen.Android.Renderer.Driod
 
         public AppMasterDetailPageRenderer(Context context) : base(context)
         {
+        }
+        /// <summary>
+        /// Takes the page the base is given and follows its IsGestureEnabled from then on.
+        /// </summary>
+        protected override void OnElementChanged(VisualElement oldElement, VisualElement newElement)
+        {
+            base.OnElementChanged(oldElement, newElement);
+            _masterDetailPage = (FlyoutPage)newElement;
+            _masterDetailPage.PropertyChanged += OnMasterDetailPagePropertyChanged;
+            UpdateIsSwipeOpenEnabled();
         }
         /// <summary>
         /// Keeps the cached swipe flag in sync when IsGestureEnabled changes on the page.

@@ -14,9 +14,11 @@ using TelviRen.Objects.Custom;
 using TelviRen.Service;
 using Plugin.CurrentActivity;
 using System;
+using System.ComponentModel;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: ExportRenderer(typeof(HybridWebView), typeof(TelviRen.Android.Renderer.Driod.HybridWebViewRenderer))]
 namespace TelviRen.Android.Renderer.Driod
 {
     /// <summary>
@@ -38,6 +40,50 @@ namespace TelviRen.Android.Renderer.Driod
            base(context)
         {
             _Context = context;
+        }
+
+        /// <summary>
+        /// Makes the WebView with the page's bridge ("createInterop" in, CallMethod out) and the app's
+        /// cookies, then loads the element's Uri.
+        /// </summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<HybridWebView> e)
+        {
+            base.OnElementChanged(e);
+            if (Control == null && e.NewElement != null)
+            {
+                _WebView = new global::Android.Webkit.WebView(_Context);
+                SetNativeControl(_WebView);
+                _WebView.Settings.JavaScriptEnabled = true;
+                BuildCookieObject();
+                _CreateInterop = new CreateInterop(this);
+                _WebView.AddJavascriptInterface(_CreateInterop, "createInterop");
+                _WebView.SetWebViewClient(new JavascriptWebViewClient(Element.JavascriptFunction, AuthenticationCallBack));
+                _XamarinInterop = new JavascriptInterop() { CallMethodActionRequest = CallMethod };
+                Element.RegisterAction(_XamarinInterop.UserContentController);
+                Element.OnLoadUrlRequest = LoadUri;
+                LoadUri(Element.Uri);
+            }
+        }
+
+        protected override void OnElementPropertyChanged(object sender, PropertyChangedEventArgs e)
+        {
+            base.OnElementPropertyChanged(sender, e);
+            if (e.PropertyName == HybridWebView.UriProperty.PropertyName)
+            {
+                LoadUri(Element.Uri);
+            }
+        }
+
+        /// <summary>
+        /// Loads the site's page of uri: a path ("/...") or a route of the designer ("#/...").
+        /// </summary>
+        void LoadUri(string uri)
+        {
+            if (!string.IsNullOrEmpty(uri) && _WebView != null)
+            {
+                _currentUrl = Zalmelix.Shared.Statics.BaseUrl + uri;
+                _WebView.LoadUrl(_currentUrl);
+            }
         }
 
         /// <summary>

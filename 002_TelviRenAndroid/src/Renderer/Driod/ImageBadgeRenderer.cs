@@ -5,6 +5,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 using BadgeView = TelviRen.CustomRenderer.ImageBadge;
 
+[assembly: ExportRenderer(typeof(BadgeView), typeof(TelviRen.Android.Renderer.Driod.ImageBadgeRenderer))]
 namespace TelviRen.Android.Renderer.Driod
 {
 	/// <summary>

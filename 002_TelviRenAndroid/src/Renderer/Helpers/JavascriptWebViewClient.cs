@@ -1,7 +1,5 @@
 using Android.Graphics;
 using Android.Webkit;
-using TelviRen.Android.Service;
-using TelviRen.Constants;
 using TelviRen.Module;
 using TelviRen.Objects.Authentication;
 using TelviRen.Objects.Custom;
