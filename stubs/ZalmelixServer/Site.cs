@@ -28,6 +28,11 @@ namespace ZalmelixServer
         /// </summary>
         public byte[] LastUpload { get; private set; }
 
+        /// <summary>
+        /// How many cart-info requests have been answered.
+        /// </summary>
+        public int CartInfoRequests { get; private set; }
+
         public Site(int port)
         {
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
@@ -91,6 +96,7 @@ namespace ZalmelixServer
                         Session s;
                         lock (gate)
                         {
+                            CartInfoRequests++;
                             if (!byDevice.TryGetValue(device, out s))
                             {
                                 s = new Session { Token = Guid.NewGuid().ToString("N"), Device = device };

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -7,8 +8,10 @@ using Acr.UserDialogs;
 using Android.Stub;
 using TelviRen.Android;
 using TelviRen.Service;
+using TelviRen.Services;
 using Xamarin.Forms;
 using Xunit;
+using Zalmelix.Shared.Project;
 using ZalmelixServer;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -66,13 +69,35 @@ namespace TelviRen.Tests
         /// <summary>
         /// Adds to this device's cart on the site, as the site's product pages do.
         /// </summary>
-        public void AddToCart(int qty)
+        public void AddToCart(int qty) => OnSite("/api/cart/add", ("qty", qty.ToString()));
+
+        /// <summary>
+        /// Signs this device's session in on the site, as its sign-in page does.
+        /// </summary>
+        public void SignIn(string username) => OnSite("/applephotos-signin", ("username", username), ("firstname", "Ada"), ("lastname", "Lovelace"));
+
+        void OnSite(string path, params (string Name, string Value)[] form)
         {
             using var http = new HttpClient(new HttpClientHandler { CookieContainer = new CookieContainer() });
             http.GetStringAsync(BaseUrl + "/api/app/cart-info?deviceToken=" + Settings.GetDeviceToken(true)).Wait();
-            http.PostAsync(BaseUrl + "/api/cart/add", new FormUrlEncodedContent(new Dictionary<string, string> { ["qty"] = qty.ToString() }))
+            http.PostAsync(BaseUrl + path, new FormUrlEncodedContent(form.ToDictionary(f => f.Name, f => f.Value)))
                 .Result.EnsureSuccessStatusCode();
         }
+
+        /// <summary>
+        /// Saves a project in the app's database, as the designer page does; its id.
+        /// </summary>
+        public static int SaveProject(string name)
+        {
+            var project = new ProjectInfo();
+            project.Project.AddAsNew("projectName", name).AddAsNew("projectDescription", name + " description");
+            return Task.Run(() => ZalmelixDB.SaveProject(project)).Result;
+        }
+
+        /// <summary>
+        /// How many projects the app's database holds.
+        /// </summary>
+        public static int SavedProjects => Task.Run(ZalmelixDB.GetProjectCount).Result;
 
         public void Dispose()
         {

@@ -27,16 +27,21 @@ namespace Android.Graphics
         public void DrawCircle(float cx, float cy, float radius, Paint paint)
         {
             Drawn.Add($"circle {cx},{cy} r{radius} {paint.Color}");
-            skia.DrawCircle(cx, cy, radius, paint.Skia());
-            skia.Flush();
+            using (var skiaPaint = paint.Skia())
+            {
+                skia.DrawCircle(cx, cy, radius, skiaPaint);
+            }
         }
 
         public void DrawText(string text, float x, float y, Paint paint)
         {
             Drawn.Add($"text '{text}' {x},{y} {paint.Color}");
             var align = paint.TextAlign == Paint.Align.Center ? SKTextAlign.Center : paint.TextAlign == Paint.Align.Right ? SKTextAlign.Right : SKTextAlign.Left;
-            skia.DrawText(text, x, y, align, paint.Font(), paint.Skia());
-            skia.Flush();
+            using (var font = paint.Font())
+            using (var skiaPaint = paint.Skia())
+            {
+                skia.DrawText(text, x, y, align, font, skiaPaint);
+            }
         }
     }
 
@@ -53,9 +58,17 @@ namespace Android.Graphics
         public float TextSize { get; set; } = 12;
 
         public void SetStyle(Style style) => this.style = style;
-        public float Ascent() => Font().Metrics.Ascent;
-        public float Descent() => Font().Metrics.Descent;
-        public float MeasureText(string text) => Font().MeasureText(text);
+        public float Ascent() => Measure(font => font.Metrics.Ascent);
+        public float Descent() => Measure(font => font.Metrics.Descent);
+        public float MeasureText(string text) => Measure(font => font.MeasureText(text));
+
+        private float Measure(System.Func<SKFont, float> measure)
+        {
+            using (var font = Font())
+            {
+                return measure(font);
+            }
+        }
 
         internal SKFont Font() => new SKFont(SKTypeface.Default, TextSize);
 

@@ -11,10 +11,14 @@ namespace Android.Webkit
 
         public static CookieManager Instance { get; } = new CookieManager();
 
-        public bool AcceptCookie { get; private set; }
         public bool HasCookies => cookies.Count > 0;
 
-        public void SetAcceptCookie(bool accept) => AcceptCookie = accept;
+        /// <summary>
+        /// Cookies are always accepted here.
+        /// </summary>
+        public void SetAcceptCookie(bool accept)
+        {
+        }
 
         public void RemoveAllCookies(IValueCallback callback) => cookies.Clear();
 
