@@ -19,7 +19,6 @@ namespace Android.Stub
         static readonly Thread main = new Thread(Loop) { IsBackground = true, Name = "main" };
         static long ran;
         static int requests;
-        static int fewestWorking = int.MaxValue;
         static volatile bool busy;
 
         static Phone()
@@ -88,15 +87,17 @@ namespace Android.Stub
 
         /// <summary>
         /// Waits until the main thread and the thread pool have been idle, with no web request in
-        /// flight, for half a second (and until holds, when given); false after the timeout.
+        /// flight, for half a second (and until holds, when given); false after the timeout. A pool
+        /// thread that stays blocked through the wait (a test host's, a server's) is not app work.
         /// </summary>
         public static bool Settle(Func<bool> until = null, int timeoutMs = 20000)
         {
             var clock = Stopwatch.StartNew();
             long quietSince = 0, lastRan = -1;
+            int fewestWorking = int.MaxValue;
             while (clock.ElapsedMilliseconds < timeoutMs)
             {
-                bool quiet = !busy && queue.Count == 0 && requests == 0 && ran == lastRan && PoolIdle();
+                bool quiet = !busy && queue.Count == 0 && requests == 0 && ran == lastRan && PoolIdle(ref fewestWorking);
                 if (!quiet || (until != null && !Run(until)))
                 {
                     quietSince = clock.ElapsedMilliseconds;
@@ -112,10 +113,10 @@ namespace Android.Stub
         }
 
         /// <summary>
-        /// No work queued on the thread pool, and no more threads at work there than the fewest ever
-        /// seen (those a test host keeps blocked).
+        /// No work queued on the thread pool, and no more threads at work there than the fewest seen
+        /// during this wait.
         /// </summary>
-        static bool PoolIdle()
+        static bool PoolIdle(ref int fewestWorking)
         {
             ThreadPool.GetAvailableThreads(out int available, out _);
             ThreadPool.GetMaxThreads(out int max, out _);
