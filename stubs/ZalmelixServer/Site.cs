@@ -153,8 +153,18 @@ namespace ZalmelixServer
                 }
                 else if (req.HttpMethod == "POST" && path == "/api/upload")
                 {
+                    Cookie cookie = req.Cookies[CookieName];
+                    bool known;
+                    lock (gate)
+                    {
+                        known = cookie != null && byToken.ContainsKey(cookie.Value);
+                    }
                     byte[] file = await ReadFilePart(req);
-                    if (file == null || file.Length == 0)
+                    if (!known)
+                    {
+                        status = 403;
+                    }
+                    else if (file == null || file.Length == 0)
                     {
                         json = new { success = false };
                     }

@@ -80,10 +80,10 @@ namespace TelviRen.Controller
         public void OnGetCartInfoSuccess(CartInfo cartInfo)
         {
             UserInfo.CartInfo = cartInfo;
-            MenuPageController.Instance?.UpdateMenu();
             // Result callbacks may arrive off the UI thread, so navigation is moved onto the main
             // thread.
             Device.BeginInvokeOnMainThread(async () => {
+                MenuPageController.Instance?.UpdateMenu();
                 await ShowModal(ProductPage.PageIndex);
             });
         }

@@ -20,13 +20,13 @@ namespace TelviRen.Views
             FlyoutLayoutBehavior = FlyoutLayoutBehavior.Popover;
             MenuPages.Add((int)MenuItemType.Browse, (NavigationPage)Detail);
             App.LoadingPage = new LoadingPage();
-            // The bare LoadingPage is the first detail. A later Loading request wraps the same
+            // The bare LoadingPage is the first detail. A later LoadingPage request wraps the same
             // instance in a new NavigationPage.
             Detail = App.LoadingPage;
         }
 
         /// <summary>
-        /// Pages are built on first request and reused after that. LogIn is rebuilt every time so
+        /// Pages are built on first request and reused after that. WebPage is rebuilt every time so
         /// the given url is used.
         /// </summary>
         public async Task NavigateToPage(int id, string url = null)
