@@ -10,7 +10,7 @@ namespace TelviRen
             None = 0,
             Android = 1,
             UWP = 2,
-            iOS = 2
+            iOS = 3
         }
         /// <summary>
         /// Holds the running platform; it stays None (0) until something assigns it, so every check
@@ -30,7 +30,7 @@ namespace TelviRen
 
         public static bool IsUWP()
         {
-            return IsDeviceType(AppTypeOption.iOS);
+            return IsDeviceType(AppTypeOption.UWP);
         }
 
         /// <summary>

@@ -4,6 +4,7 @@ using System.IO;
 using Android.App;
 using Android.Content;
 using Android.Stub;
+using Plugin.Settings;
 using TelviRen.Android;
 using TelviRen.Android.Messaging;
 using TelviRen.Interface;
@@ -98,6 +99,8 @@ namespace TelviRen.Tests
             Settings.LoadAuthenticationCookies();
             Assert.Equal("s1", Assert.Single(UserInfo.CookieJar.Cookies).Value);
 
+            CrossSettings.Current.Clear();
+            Assert.Equal(DateTime.MinValue, Settings.LastRequestReviewTime);
             Settings.AddedToCartCount = 3;
             Settings.LastRequestReviewTime = new DateTime(2026, 5, 17, 15, 30, 0);
             Assert.Equal(3, Settings.AddedToCartCount);

@@ -81,6 +81,9 @@ namespace TelviRen.Tests
             run.Site.Stop();
             ComeBack(run);
             Assert.Equal(new[] { "Oops! Unable to find any shopping cart items." }, run.Toasts);
+
+            Tap(run, $"Saved Projects ({AppRun.SavedProjects})");
+            Assert.IsType<ProjectsPage>(run.Page);
         }
 
         [Fact]

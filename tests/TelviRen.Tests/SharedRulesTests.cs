@@ -147,6 +147,25 @@ namespace TelviRen.Tests
             Assert.Equal(Convert.ToHexString(SHA256.HashData(bytes)), HashUtil.GetSha256HashOfFile(path));
         }
 
+        [Fact]
+        public void EachPlatformIsToldApart()
+        {
+            var loaded = DeviceDetails.AppTypeLoaded;
+            try
+            {
+                var platforms = new[] { DeviceDetails.AppTypeOption.Android, DeviceDetails.AppTypeOption.UWP, DeviceDetails.AppTypeOption.iOS };
+                for (int i = 0; i < platforms.Length; i++)
+                {
+                    DeviceDetails.AppTypeLoaded = platforms[i];
+                    Assert.Equal(new[] { i == 0, i == 1, i == 2 }, new[] { DeviceDetails.IsAndroid(), DeviceDetails.IsUWP(), DeviceDetails.IsIOS() });
+                }
+            }
+            finally
+            {
+                DeviceDetails.AppTypeLoaded = loaded;
+            }
+        }
+
         internal static int FreePort()
         {
             var listener = new TcpListener(IPAddress.Loopback, 0);

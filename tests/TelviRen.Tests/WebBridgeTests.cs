@@ -69,6 +69,7 @@ namespace TelviRen.Tests
             const string api = "ZalmelixCreate_ApplePhotosInterop.";
 
             Assert.Equal(api + "receiveProjectInfo({})", Post(run, web, "{\"command\":\"notify-ready\"}"));
+            Assert.Equal(api + "receiveProjectInfo({})", Post(run, web, "{\"command\":\"notify-ready\",\"payload\":{\"projectId\":\"new\"}}"));
             string saved = Post(run, web, "{\"command\":\"save-project-info\",\"payload\":{\"projectName\":\"Our Book\"}}");
             var id = Newtonsoft.Json.Linq.JObject.Parse(saved.Substring(saved.IndexOf('{')).TrimEnd(')'))["projectId"].ToString();
             Assert.StartsWith(api + "receiveProjectInfoSaved({\"projectId\":\"" + id + "\",\"errorMessage\":\"\"}", saved);

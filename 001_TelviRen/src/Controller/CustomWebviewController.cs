@@ -36,14 +36,14 @@ namespace TelviRen.Controller
             });
         }
         /// <summary>
-        /// IsClosed is set only after closing finishes, so two quick taps can both start a close.
+        /// IsClosed is set before closing starts, so two quick taps start one close.
         /// </summary>
         public override async Task ClosePage()
         {
             if (!ViewModel.IsClosed)
             {
-                await HandleClosePage();
                 ViewModel.IsClosed = true;
+                await HandleClosePage();
             }
         }
     }

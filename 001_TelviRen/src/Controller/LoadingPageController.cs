@@ -52,8 +52,8 @@ namespace TelviRen.Controller
         {
             if (!ViewModel.IsClosed)
             {
-                await HandleClosePage();
                 ViewModel.IsClosed = true;
+                await HandleClosePage();
             }
         }
 

@@ -115,7 +115,7 @@ namespace TelviRen.Controller
                 await ClosePage();
             });
 
-            ViewModel.ShowSavedProjectListCommand = new Command(ShowSavedProjects, () => { return false; });
+            ViewModel.ShowSavedProjectListCommand = new Command(ShowSavedProjects);
             ViewModel.LoadCartWebViewCommand = new Command(LoadCartInWebView);
             ViewModel.ItemSelectedCommand = new Command(ProductItemSelected);
             ViewModel.AccountActionCommand = new Command(AccountAction);
@@ -206,14 +206,14 @@ namespace TelviRen.Controller
 
         /// <summary>
         /// The IsClosed guard means repeated close requests (close button, logout, expired session)
-        /// run HandleClosePage once. The flag is set only after HandleClosePage completes.
+        /// run HandleClosePage once. The flag is set before HandleClosePage starts.
         /// </summary>
         public override async Task ClosePage()
         {
             if (!ViewModel.IsClosed)
             {
-                await HandleClosePage();
                 ViewModel.IsClosed = true;
+                await HandleClosePage();
             }
         }
 

@@ -61,7 +61,7 @@ namespace TelviRen.Controller
                     ViewModel.Projects = new ObservableCollection<ProjectInfo>();
                 }
 
-                foreach (ProjectData pd in projectData)
+                foreach (ProjectData pd in projectData ?? new List<ProjectData>())
                 {
                     if (pd != null && !string.IsNullOrEmpty(pd.Data))
                     {
@@ -113,7 +113,7 @@ namespace TelviRen.Controller
         /// <summary>
         /// Example: if IsMultiOrderCart is false, ProjectId is 42 and the name is "Album", the path
         /// is "#" + Statics.GetUrl("existing-project/") + "/42?projectName=Album". A null name
-        /// becomes empty.
+        /// becomes empty, and the name is escaped for the query string.
         /// </summary>
         private async Task OpenProjectCommand(object projectInfo)
         {
@@ -127,7 +127,7 @@ namespace TelviRen.Controller
                     productType = "existing-project-multiorder/";
                 }
 
-                await ShowModal(CustomWebViewPage.PageIndex, $"#{Statics.GetUrl(productType)}/{project.ProjectId.ToString()}?projectName={project.ProjectName ?? ""}");
+                await ShowModal(CustomWebViewPage.PageIndex, $"#{Statics.GetUrl(productType)}/{project.ProjectId.ToString()}?projectName={Uri.EscapeDataString(project.ProjectName ?? "")}");
             }
         }
 
@@ -174,15 +174,15 @@ namespace TelviRen.Controller
         }
 
         /// <summary>
-        /// Same guard as the product page: HandleClosePage runs once, and IsClosed is set after it
-        /// completes.
+        /// Same guard as the product page: HandleClosePage runs once, and IsClosed is set before it
+        /// starts.
         /// </summary>
         public override async Task ClosePage()
         {
             if (!ViewModel.IsClosed)
             {
-                await HandleClosePage();
                 ViewModel.IsClosed = true;
+                await HandleClosePage();
             }
         }
 

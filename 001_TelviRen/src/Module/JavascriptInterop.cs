@@ -1,6 +1,7 @@
 using Xamarin.Forms;
 using System;
 using System.Net.Http;
+using System.Threading.Tasks;
 using System.Collections.Generic;
 using System.Linq;
 using Zalmelix.Shared.Images;
@@ -112,8 +113,10 @@ namespace TelviRen.Module
                         break;
 
                     case "request-hash":
-                        HandleCommand(command, payload, null);
-                        JavascriptInteropOnRequestHash(payload.Get<string>("id"), payload.Get<string>("type"));
+                        HandleCommand(command, payload, () =>
+                        {
+                            JavascriptInteropOnRequestHash(payload.Get<string>("id"), payload.Get<string>("type"));
+                        });
                         break;
 
                     case "request-cancel-upload":
@@ -210,7 +213,7 @@ namespace TelviRen.Module
                         projectInfo = new ProjectInfo();
                 }
 
-            CallMethodActionRequest("receiveProjectInfo", projectInfo.Dictionary().ToJsonString(), "Sending project info", (error) =>
+            CallMethodActionRequest("receiveProjectInfo", (projectInfo ?? new ProjectInfo()).Dictionary().ToJsonString(), "Sending project info", (error) =>
             {
             });
         }
@@ -230,7 +233,7 @@ namespace TelviRen.Module
                 else
                 {
                     if (result.ErrorMessage.Contains("have permissions set up"))
-                        CallMethodActionRequest("logError", "Test1", "Failed request", null);
+                        CallMethodActionRequest("logError", new ZalmelixDictionary<string, object>().AddAsNew("message", result.ErrorMessage).ToJsonString(), "Failed request", null);
                     else
                         CrashService.Error(result.Exception, new ZalmelixDictionary<string, object>().AddAsNew("groupId", groupId).AddAsNew("function", "GetAlbums").AddAsNew("PermissionsApproved", App.PermissionsApproved).AddAsNew("IsGuestUser", App.IsGuestUser).AddAsNew("Username", App.Username).AddAsNew("IsAuthenticationCallBusy", App.IsAuthenticationCallBusy)?.ToStringStringDictionary());
                 }
@@ -291,7 +294,8 @@ namespace TelviRen.Module
                 else
                 {
                     //iOS image
-                    await AssetHelper.GetJpedBase64(assetId, -1, true, true, async (data, id, maxSize, highRes) =>
+                    Task iosUpload = Task.CompletedTask;
+                    await AssetHelper.GetJpedBase64(assetId, -1, true, true, (data, id, maxSize, highRes) => iosUpload = Task.Run(async () =>
                     {
                         var response = await HttpService.IOSUploadImageAsync(assetId, data, uploadUrl, true);
                         var responseStr = await response.Content.ReadAsStringAsync();
@@ -307,7 +311,10 @@ namespace TelviRen.Module
                         }
                         else
                             progress = Statics.UploadErrorObject(assetId, "Please verify that the image you're trying to upload exists.");
-                    });
+                    }));
+                    // The upload runs from the callback; its result is awaited before the progress
+                    // is sent.
+                    await iosUpload;
                 }
             }
             catch (Exception ex)
@@ -431,7 +438,7 @@ namespace TelviRen.Module
         public void LogError(string message)
         {
             TelviRen.Services.CrashService.Error(new Exception("JavascriptInterop LogError"), new ZalmelixDictionary<string, object>().AddAsNew("Message", message)?.ToStringStringDictionary());
-            CallMethodActionRequest("receiveUploadProgress", new ZalmelixDictionary<string, object>().AddAsNew("message", message).ToJsonString(), "Logging Error", null);
+            CallMethodActionRequest("logError", new ZalmelixDictionary<string, object>().AddAsNew("message", message).ToJsonString(), "Logging Error", null);
         }
 
         public void JavascriptInteropOnAddedToCart(string cartId)

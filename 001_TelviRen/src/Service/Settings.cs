@@ -94,9 +94,9 @@ namespace TelviRen.Service
                 if (success)
                     Console.WriteLine("Success: {0}", success);
             }
-             catch (Exception)
+             catch (Exception ex)
             {
-                
+                TelviRen.Services.CrashService.Error(ex);
             }
         }
     
@@ -237,8 +237,8 @@ namespace TelviRen.Service
 		{
 			get
 			{
-				// Throws when the key has never been set, since Parse gets null.
-				var lastReviewTime = DateTime.Parse(Settings.Get(pLastRequestReviewTimeKey));
+				// A missing or unparsable value leaves the time at DateTime.MinValue.
+				DateTime.TryParse(Settings.Get(pLastRequestReviewTimeKey), out DateTime lastReviewTime);
 
 				return lastReviewTime;
 			}

@@ -28,7 +28,7 @@ namespace TelviRen.Services
                 dic.Add("Guest User", App.IsGuestUser ? "True" : "False");
                 dic.Add("Username", App.Username);
                 dic.Add("First and Last", $"{App.Firstname} {App.Lastname}");
-                dic.Add("Time Of Error", DateTime.UtcNow.ToLongDateString());
+                dic.Add("Time Of Error", DateTime.UtcNow.ToString("u"));
             }
             catch (Exception)
             {
@@ -293,8 +293,8 @@ namespace TelviRen.Services
         }
 
         /// <summary>
-        /// Opens the connection and creates the table on first use only; on failure it returns null
-        /// or a connection without a table.
+        /// Opens the connection and creates the table on first use; on failure it reports the error
+        /// and returns null.
         /// </summary>
         public async Task<SQLiteAsyncConnection> ProjectDataTable()
         {
@@ -306,9 +306,11 @@ namespace TelviRen.Services
                     _dbConnection = DependencyService.Get<IDatabaseConnection>().DbConnection();
                     await _dbConnection.CreateTableAsync<ProjectData>();
                 }
-                catch (Exception)
+                catch (Exception ex)
                 {
-                    
+                    // Not kept, so the next use opens the connection and creates the table again.
+                    _dbConnection = null;
+                    CrashService.Error(ex);
                 }
             }
 
