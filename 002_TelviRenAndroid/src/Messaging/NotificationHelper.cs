@@ -71,12 +71,14 @@ namespace TelviRen.Android.Messaging
                     }
                 }
                 // Notification id 0 is always used, so each new notification replaces the previous
-                // one. If the service lookup returned null this line throws, and the empty catch
-                // then swallows the error.
+                // one. If the service lookup returned null this line throws, and the catch reports
+                // the error.
                 notificationManager.Notify(0, mBuilder.Build());
             }
             catch (Exception ex)
-            { }
+            {
+                TelviRen.Services.CrashService.Error(ex);
+            }
         }
 
     }

@@ -129,7 +129,7 @@ namespace TelviRen.Android.Renderer.Driod
                         {
                             if (!_isDisposed)
                             {
-                                _WebView?.LoadUrl(scriptString);
+                                _WebView?.LoadUrl("javascript:" + scriptString);
                             }
                         }
                     }

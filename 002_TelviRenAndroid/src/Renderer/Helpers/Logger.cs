@@ -19,13 +19,13 @@ namespace TelviRen.Android.Renderer.Helpers
 		public void Error(string message)
 		{
 			System.Console.WriteLine(message);
-			WebLog(message, "log");
+			WebLog(message, "error");
 		}
 
 		public void Log(string message)
 		{
 			System.Console.WriteLine(message);
-			WebLog(message, "error");
+			WebLog(message, "log");
 		}
 
 		private void WebLog(string message, string consoleMethod)
