@@ -68,8 +68,7 @@ namespace TelviRen.Android
         public override void OnStart()
         {
             base.OnStart();
-            // -1 is MATCH_PARENT for both width and height.
-            Dialog.Window.SetLayout(-1, -1);    // Fullscreen
+            Dialog.Window.SetLayout(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.MatchParent);    // Fullscreen
         }
         [Obsolete]
         public override void Dismiss()

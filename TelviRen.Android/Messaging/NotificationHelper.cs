@@ -55,7 +55,7 @@ namespace TelviRen.Android.Messaging
                 // On API 26 and above, a channel is required or the notification is not shown.
                 // Creating an existing channel id again only updates its name, and importance is
                 // not raised.
-                if ((int)Build.VERSION.SdkInt >= 26)
+                if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                 {
                     var importance = NotificationImportance.High;
                     var channel = new NotificationChannel(Statics.NotificationId, title, importance);

@@ -38,14 +38,14 @@ namespace TelviRen.Controller
                 // the old list will see it empty.
                 ViewModel.MenuItems.Clear();
             }
-            // The Ids are routing keys: 8 is the login label and does nothing when tapped, 3 is
-            // the cart, 7 closes the menu, and any other Id, such as 0 for home, is passed to
-            // ShowModal as a page index.
+            // The Ids are routing keys: UserLoginLable is the login label and does nothing when
+            // tapped, WebPage is the cart, CloseMenu closes the menu, and any other Id, such as
+            // ProductPage for home, is passed to ShowModal as a page index.
             ViewModel.MenuItems = new List<MainPageMasterMenuItem>() {
-                new MainPageMasterMenuItem() { Id = 8, Title = GetUserLoginText() },
-                new MainPageMasterMenuItem() { Id = 3, Title = Zalmelix.Shared.Statics.GoToCartText},
-                new MainPageMasterMenuItem() { Id = 0, Title = Zalmelix.Shared.Statics.ZalmelixHomeText},
-                new MainPageMasterMenuItem() { Id = 7, Title = Zalmelix.Shared.Statics.CloseMenuText}
+                new MainPageMasterMenuItem() { Id = (int)MenuItemType.UserLoginLable, Title = GetUserLoginText() },
+                new MainPageMasterMenuItem() { Id = (int)MenuItemType.WebPage, Title = Zalmelix.Shared.Statics.GoToCartText},
+                new MainPageMasterMenuItem() { Id = (int)MenuItemType.ProductPage, Title = Zalmelix.Shared.Statics.ZalmelixHomeText},
+                new MainPageMasterMenuItem() { Id = (int)MenuItemType.CloseMenu, Title = Zalmelix.Shared.Statics.CloseMenuText}
             };
             // Assigning a new List does not notify the view, so the change is raised here by hand.
             ViewModel.OnPropertyChanged(nameof(ViewModel.MenuItems));
@@ -73,17 +73,17 @@ namespace TelviRen.Controller
             var menuItem = (MainPageMasterMenuItem)obj;
             // The menu is closed by casting the main page; the as-cast gives null, and so an
             // exception, if the main page is not a MainPage.
-            if(menuItem.Id == 7)
+            if(menuItem.Id == (int)MenuItemType.CloseMenu)
             {
                 (Xamarin.Forms.Application.Current.MainPage as Views.MainPage).IsPresented = false;
             }
-            else if(menuItem.Id == 8)
+            else if(menuItem.Id == (int)MenuItemType.UserLoginLable)
             {
                 return;
             }
-            else if(menuItem.Id == 3)
+            else if(menuItem.Id == (int)MenuItemType.WebPage)
             {
-                // Because the menu text for Id 3 is always GoToCartText, the sign-in branch is
+                // Because the WebPage item's text is always GoToCartText, the sign-in branch is
                 // never reached with this menu.
                 if (menuItem.Title == Zalmelix.Shared.Statics.GoToCartText)
                 {

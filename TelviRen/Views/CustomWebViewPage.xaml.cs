@@ -4,6 +4,7 @@ using Xamarin.Forms.Xaml;
 using TelviRen.CustomRenderer;
 using TelviRen.Objects.Authentication;
 using TelviRen.Controller;
+using TelviRen.Objects;
 using Acr.UserDialogs;
 
 namespace TelviRen.Views
@@ -11,7 +12,7 @@ namespace TelviRen.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class CustomWebViewPage : ZalmelixContentPage
     {
-        public static int PageIndex => 3;
+        public static int PageIndex => (int)MenuItemType.WebPage;
 
         private CustomWebviewController Controller;
         public CustomWebViewPage(string url)

@@ -2,6 +2,7 @@ using System.ComponentModel;
 
 using TelviRen.Controller;
 using TelviRen.CustomRenderer;
+using TelviRen.Objects;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -17,7 +18,7 @@ namespace TelviRen.Views {
         /// </summary>
         /// <value>The index.</value>
         public static int PageIndex {
-            get { return 5; }
+            get { return (int)MenuItemType.MenuPage; }
         }
 
         public MenuPage() {

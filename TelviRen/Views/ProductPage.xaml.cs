@@ -1,4 +1,5 @@
 using TelviRen.Controller;
+using TelviRen.Objects;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -8,7 +9,7 @@ namespace TelviRen.Views
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ProductPage : CustomRenderer.ZalmelixContentPage
     {   
-        public static int PageIndex => 0;
+        public static int PageIndex => (int)MenuItemType.ProductPage;
 
         private Controller.ProductPageController Controller { get; set; }
 

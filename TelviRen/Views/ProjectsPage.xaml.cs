@@ -1,5 +1,6 @@
 using TelviRen.Controller;
 using TelviRen.CustomRenderer;
+using TelviRen.Objects;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -10,7 +11,7 @@ namespace TelviRen.Views
     {
         public static int PageIndex
         {
-            get => 1;
+            get => (int)MenuItemType.ProjectsPage;
         }
 
         private ProjectPageController Controller { get; set; }

@@ -115,7 +115,7 @@ namespace TelviRen.Android.Renderer.Driod
                         // On API 19 and above, EvaluateJavascript runs on the main thread. The
                         // disposed flag is checked again inside the queued action because disposal
                         // may happen before it runs.
-                        if ((int)Build.VERSION.SdkInt >= 19)
+                        if (Build.VERSION.SdkInt >= BuildVersionCodes.Kitkat)
                         {
                             Device.BeginInvokeOnMainThread(() =>
                             {

@@ -11,6 +11,8 @@ namespace Android.OS
 
     public enum BuildVersionCodes
     {
+        Kitkat = 19,
+        O = 26,
         Q = 29
     }
 }

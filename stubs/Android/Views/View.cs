@@ -84,6 +84,11 @@ namespace Android.Views
 
         public virtual bool OnInterceptTouchEvent(MotionEvent ev) => false;
 
+        public class LayoutParams
+        {
+            public const int MatchParent = -1;
+        }
+
         internal override View Find(int id) => base.Find(id) ?? children.Select(c => c.Find(id)).FirstOrDefault(v => v != null);
     }
 }
