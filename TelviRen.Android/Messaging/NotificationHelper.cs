@@ -48,7 +48,7 @@ namespace TelviRen.Android.Messaging
                     .SetPriority(NotificationCompat.PriorityHigh)
                     .SetVibrate(new long[0])
                     .SetDefaults((int)NotificationDefaults.Sound | (int)NotificationDefaults.Vibrate)
-                    .SetVisibility((int)NotificationCompat.VisibilityPublic)
+                    .SetVisibility(NotificationCompat.VisibilityPublic)
                     .SetContentIntent(pendingIntent);
                 mBuilder.SetLargeIcon(BitmapFactory.DecodeResource(mContext.Resources, TelviRen.Android.Resource.Drawable.AppIcon));
                 var notificationManager = mContext.GetSystemService(Context.NotificationService) as NotificationManager;

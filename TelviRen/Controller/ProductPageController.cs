@@ -316,9 +316,7 @@ namespace TelviRen.Controller
 
         public Dictionary<string, string> SSOInfoGetSSOAuthInfo()
         {
-            var sessionInfo = new Dictionary<string, string>();
-
-            return sessionInfo;
+            return new Dictionary<string, string>();
         }
     }
 }

@@ -104,10 +104,9 @@ namespace TelviRen.Services
 
             if (proj != null)
             {
-                var projectThingy = JsonConvert.SerializeObject(proj.Project);
                 var saveProject = new ProjectData
                 {
-                    Data = projectThingy,
+                    Data = JsonConvert.SerializeObject(proj.Project),
                 };
 
                 // Keep Id if project was previously saved on cloud

@@ -106,10 +106,9 @@ namespace TelviRen.Android.Renderer.Driod
             string scriptString;
             try
             {
-                var payload = jsonPayload;
-                if (!string.IsNullOrEmpty(payload))
+                if (!string.IsNullOrEmpty(jsonPayload))
                 {
-                    scriptString = "ZalmelixCreate_ApplePhotosInterop" + "." + methodName + "(" + payload + ")";
+                    scriptString = "ZalmelixCreate_ApplePhotosInterop" + "." + methodName + "(" + jsonPayload + ")";
                     if (_WebView != null)
                     {
                         // On API 19 and above, EvaluateJavascript runs on the main thread. The

@@ -27,10 +27,6 @@ namespace TelviRen.Android.Renderer.Driod
 		protected override void OnElementChanged(ElementChangedEventArgs<Image> e)
 		{
 			base.OnElementChanged(e);
-			if (Control != null)
-			{
-				var _View = e.NewElement;
-			}
 		}
 		protected override void OnDraw(Canvas canvas)
 		{
@@ -56,7 +52,7 @@ namespace TelviRen.Android.Renderer.Driod
 			canvas.DrawCircle(cx, cy, circleRadius, circleBackground);
 			RectF circleBounds = new RectF(cx, cy, circleRadius, circleRadius);
 			TextPaint textPaint = new TextPaint();
-			textPaint.Color = imageBadge.TextColor.ToAndroid(); ;
+			textPaint.Color = imageBadge.TextColor.ToAndroid();
 			textPaint.TextAlign = Paint.Align.Center;
 			textPaint.AntiAlias = true;
 			// Text size is 12 dp in pixels; at density 3 that is 36 px.

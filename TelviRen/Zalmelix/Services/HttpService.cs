@@ -150,7 +150,6 @@ namespace Zalmelix.Services
 
                 if (addCookies)
                 {
-                    CookieContainer cookies = new CookieContainer();
                     List<string> curCookies = new List<string>();
                     // Only the first cookie seen for each name is sent. Later cookies with the
                     // same name from another domain are skipped.
@@ -211,7 +210,6 @@ namespace Zalmelix.Services
 
                 if (addCookies)
                 {
-                    CookieContainer cookies = new CookieContainer();
                     foreach (CustomContainer cookie in UserInfo.CookieJar.Cookies)
                     {
                         message.Headers.Add("Cookie", cookie.Name + "=" + cookie.Value);
