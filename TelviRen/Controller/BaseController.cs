@@ -7,12 +7,12 @@ using Xamarin.Forms;
 namespace TelviRen.Controller
 {
     /// <summary>
-    /// The type parameter is named IViewModel but is a concrete type created by reflection, so it
-    /// must have a public parameterless constructor.
+    /// The view model type is created by reflection, so it must have a public parameterless
+    /// constructor.
     /// </summary>
-    public abstract class BaseController<IViewModel> : IController
+    public abstract class BaseController<TViewModel> : IController
     {
-        public IViewModel ViewModel { get; set; }
+        public TViewModel ViewModel { get; set; }
         public ZalmelixContentPage ContentPage { get; set; }
         public BaseController(ZalmelixContentPage page)
         {
@@ -20,7 +20,7 @@ namespace TelviRen.Controller
             // logged, so ViewModel may be left null.
             try
             {
-                ViewModel = (IViewModel)Activator.CreateInstance(typeof(IViewModel));
+                ViewModel = (TViewModel)Activator.CreateInstance(typeof(TViewModel));
                 ContentPage = page;
                 // Runs during base construction, before the subclass constructor body, so subclass
                 // fields set there are not yet assigned.
