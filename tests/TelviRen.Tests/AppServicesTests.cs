@@ -21,7 +21,7 @@ using CookieManager = Android.Webkit.CookieManager;
 namespace TelviRen.Tests
 {
     /// <summary>
-    /// J13-J18: closing the app, the notification, the push token, sleep and resume, the settings
+    /// Closing the app, the notification, the push token, sleep and resume, the settings
     /// and utilities, and the reports.
     /// </summary>
     public class AppServicesTests

@@ -17,7 +17,7 @@ using static TelviRen.Tests.WebBridgeTests;
 namespace TelviRen.Tests
 {
     /// <summary>
-    /// J10: the device's photos (pictures made here, in two albums) for the designer page, from
+    /// The device's photos (pictures made here, in two albums) for the designer page, from
     /// MainActivity with a product page open, and the upload to the site.
     /// </summary>
     public class DevicePhotosTests

@@ -17,7 +17,7 @@ using CookieManager = Android.Webkit.CookieManager;
 namespace TelviRen.Tests
 {
     /// <summary>
-    /// J2-J8 and J12: the product page, the site's pages it opens, the menu, the saved projects page
+    /// The product page, the site's pages it opens, the menu, the saved projects page
     /// and the cart badge, used as a user does.
     /// </summary>
     public class ScreenTests

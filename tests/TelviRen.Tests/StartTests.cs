@@ -8,7 +8,7 @@ using Xunit;
 namespace TelviRen.Tests
 {
     /// <summary>
-    /// J1: the start from MainActivity, with the site up or down and the permission granted or denied.
+    /// The start from MainActivity, with the site up or down and the permission granted or denied.
     /// </summary>
     public class StartTests
     {

@@ -17,7 +17,7 @@ using WebView = Android.Webkit.WebView;
 namespace TelviRen.Tests
 {
     /// <summary>
-    /// J9 and J11: the web page bridge, with this test playing the page on the WebView that the
+    /// The web page bridge, with this test playing the page on the WebView that the
     /// renderer made for a product opened from the product page.
     /// </summary>
     public class WebBridgeTests
